@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Wobble : MonoBehaviour
+{
+    public float x, y, z;
+}
