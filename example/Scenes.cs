@@ -127,7 +127,7 @@ public static class Scenes
 		character.jumpCheckRadius = 1.5f;
 		character.xLimit = 15f;
 		character.horizontalSpeed = 15f;
-		character.jetpackSpeed = 160f;
+		character.jetpackSpeed = 180f;
 		character.maxVelocity = 200f;
 		character.flameColor = new Color(1f, 0.6f, 0.2f, 1f);
 		character.flameOffColor = Color.black;
