@@ -4,6 +4,7 @@
 //   press NAME        press a button (Jump, Restart, Menu) or key (Return) for the next frame
 //   click NAME        press a menu button (Play, Scores, Settings, Back, QualityUp, QualityDown, Apply, Cancel, DeleteSave, Quit)
 //   set NAME VALUE    set a control (fov, fovEffects, screenEffects, name)
+//                     (a click or a set takes the frame it happens in, as a user's would)
 //   show              print the level, the selected object and what the visible panels read
 using System;
 using System.Collections.Generic;
@@ -62,7 +63,10 @@ public static class Program
 				if(!Scenes.controls.TryGetValue(parts[0], out Scenes.Control control) || !Usable(control.gameObject))
 					output.WriteLine(parts[0] + " cannot be used now");
 				else
+				{
 					control.use(parts.Length > 1 ? parts[1] : string.Empty);
+					Wait(Time.fixedDeltaTime);
+				}
 				break;
 			case "show":
 				Show(output);
