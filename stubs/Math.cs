@@ -15,7 +15,6 @@ namespace UnityEngine
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
 
 		public void Set(float newX, float newY) { x = newX; y = newY; }
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
 	}
 
 	public struct Vector3
@@ -160,7 +159,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) {}
 
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
@@ -182,7 +180,7 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extentsValue = size * 0.5f; }
 
-		public Vector3 size { get { return extentsValue * 2f; } set { extentsValue = value * 0.5f; } }
+		public Vector3 size { get { return extentsValue * 2f; } }
 		public Vector3 extents { get { return extentsValue; } set { extentsValue = value; } }
 		public Vector3 min { get { return center - extentsValue; } }
 		public Vector3 max { get { return center + extentsValue; } }

@@ -99,14 +99,12 @@ namespace UnityEngine
 		public float bounciness;
 	}
 
-	public class Joint : Component {}
-
-	public class ConfigurableJoint : Joint
+	public class ConfigurableJoint : Component
 	{
 		public SoftJointLimit linearLimit;
 	}
 
-	public class CharacterJoint : Joint
+	public class CharacterJoint : Component
 	{
 		public SoftJointLimit lowTwistLimit, highTwistLimit, swing1Limit, swing2Limit;
 	}

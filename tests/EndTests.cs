@@ -64,5 +64,8 @@ public class EndTests
 		Assert.True(GlobalControl.records[0] > first + 50f);
 		Assert.True(GlobalControl.menuOn);
 		Assert.Equal(1f, Play.Panel(0).alpha);
+		Character inMenu = GlobalControl.characterStatic;
+		Play.Run("press Restart", "wait 1");
+		Assert.Same(inMenu, GlobalControl.characterStatic);
 	}
 }
