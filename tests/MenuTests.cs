@@ -10,12 +10,17 @@ public class MenuTests
 		Program.Boot();
 		Program.Wait(1.5f);
 		GameObject fader = GameObject.Find("Fader");
+		Material fade = fader.GetComponent<Fader>().fadeMat;
 		Assert.Equal(0, Application.loadedLevel);
-		Program.Wait(1.5f);
-		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(0f, fade.color.a);
+		while(Application.loadedLevel == 0 && Time.time < 5f)
+			Program.Wait(0.02f);
+		Assert.True(fade.color.a > 0.8f);
+		Assert.InRange(Time.time, 2f, 2.5f);
+		Program.Wait(1f);
 		Assert.Same(fader, GameObject.Find("Fader"));
 		Assert.False(fader.GetComponent<Fader>().fading);
-		Assert.Equal(0f, fader.GetComponent<Fader>().fadeMat.color.a);
+		Assert.Equal(0f, fade.color.a);
 		Assert.Equal("level 1, selected Play\nMain Menu\n", Play.Run("show").Replace("\r", ""));
 		Assert.True(Play.Panel(0).interactable);
 		Assert.Equal(0f, Play.Panel(2).alpha);
