@@ -64,7 +64,6 @@ namespace UnityEngine
 			float sqr = planeNormal.sqrMagnitude;
 			return sqr < 1e-10f ? vector : vector - planeNormal * (Dot(vector, planeNormal) / sqr);
 		}
-
 	}
 
 	public struct Vector4
