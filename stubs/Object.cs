@@ -160,8 +160,8 @@ namespace UnityEngine
 		{
 			foreach(RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if(GetComponent(required.m_Type0) == null)
-					AddComponent(required.m_Type0);
+				if(GetComponent(required.requiredType) == null)
+					AddComponent(required.requiredType);
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
@@ -283,9 +283,9 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type m_Type0;
+		public readonly Type requiredType;
 
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { requiredType = requiredComponent; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
