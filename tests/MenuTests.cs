@@ -33,7 +33,9 @@ public class MenuTests
 	public void MenuButtonsSwitchPanelsAndQuitEnds()
 	{
 		Play.Boot();
-		Play.Run("click Scores", "wait 0.5");
+		Play.Run("click Scores");
+		Assert.Contains("Settings cannot be used now", Play.Run("click Settings"));
+		Play.Run("wait 0.5");
 		Assert.Equal(1f, Play.Panel(1).alpha);
 		Assert.True(Play.Panel(1).interactable);
 		Assert.Equal(0f, Play.Panel(0).alpha);

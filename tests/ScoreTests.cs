@@ -22,7 +22,7 @@ public class ScoreTests
 		Assert.Equal(1f, Play.Panel(3).alpha);
 		Assert.Contains("New high score: " + distance.ToString("n0") + " ft!", Play.Run("show"));
 		Assert.Equal(1, GlobalControl.characterStatic.endFeeling);
-		Play.Run("set name Ann", "press Return", "wait 1");
+		Play.Run("set name Ann", "press Return", "wait 0.02", "press Return", "wait 1");
 		Assert.Equal(new[] { "a", "b", "c", "d", "e", "f", "g", "h", "i", "Ann" }, PlayerPrefsX.GetStringArray("Names", "", 10));
 		Assert.Equal(distance, PlayerPrefsX.GetFloatArray("Scores", 0f, 10)[9]);
 		Assert.Equal(distance, PlayerPrefsX.GetFloatArray("Records", 0f, 6)[0]);

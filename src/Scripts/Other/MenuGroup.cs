@@ -31,6 +31,7 @@ public class MenuGroup : MonoBehaviour
 
     public virtual void FadeOut() //Fade out and disable interaction.
     {
+        panel.interactable = false;
         StartCoroutine(Fade(false));
     }
 
