@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Catapult", "prefs.json");
+		static string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "Catapult", "prefs.json");
 		static Dictionary<string, string> values;
 
 		// The host may point the prefs at another file.
