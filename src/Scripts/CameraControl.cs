@@ -100,7 +100,7 @@ public class CameraControl : MonoBehaviour
 				dirCircle = 160f;
 			}
 			else
-				dirCircle = Mathf.Lerp(dirCircle, 180f + Mathf.Clamp(Mathf.Atan2(dirTarget.x, dirTarget.y)*57.29578f - camAngleOffset, (camAngleMin + Mathf.Max(0f, (20f - target.position.y)+20f) * Mathf.Clamp01(targetBody.velocity.z * 0.1f)), camAngleMax), 10f*Time.fixedDeltaTime);
+				dirCircle = Mathf.Lerp(dirCircle, 180f + Mathf.Clamp(Mathf.Atan2(dirTarget.x, dirTarget.y)*Mathf.Rad2Deg - camAngleOffset, (camAngleMin + Mathf.Max(0f, (20f - target.position.y)+20f) * Mathf.Clamp01(targetBody.velocity.z * 0.1f)), camAngleMax), 10f*Time.fixedDeltaTime);
 			
 
 			// Zoom out and blur when body velocity is high enough
