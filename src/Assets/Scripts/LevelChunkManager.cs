@@ -110,7 +110,7 @@ public class LevelChunkManager : MonoBehaviour {
 			{
 				availablePools.Add(pools[i]);
 
-				if(pools[i].difficulty <= Mathf.FloorToInt(Mathf.Min((targetDifficulty + (float)Random.Range(-1, 1)), (float)maximumDifficulty)))
+				if(pools[i].difficulty <= Mathf.FloorToInt(Mathf.Min(targetDifficulty + Random.Range(-1, 1), maximumDifficulty)))
 				{
 					desiredPools.Add(pools[i]);
 				}
