@@ -43,8 +43,8 @@ public class EyeControl : MonoBehaviour
 			lookPoint = lookObj.position;
 		}
 
-		Vector3 lookDirR = headBone.InverseTransformDirection(lookPoint - headBone.TransformPoint(eyeR)).normalized;
-		Vector3 lookDirL = headBone.InverseTransformDirection(lookPoint - headBone.TransformPoint(eyeL)).normalized;
+		lookDirR = headBone.InverseTransformDirection(lookPoint - headBone.TransformPoint(eyeR)).normalized;
+		lookDirL = headBone.InverseTransformDirection(lookPoint - headBone.TransformPoint(eyeL)).normalized;
 
 		eyeRMat.SetTextureOffset("_DetailAlbedoMap", new Vector2(Mathf.Clamp(-lookDirR.y * 0.4f - 0.1f,-0.4f,0.5f), Mathf.Clamp(lookDirR.x * 0.4f + 0.2f,-0.4f,0.5f)));
 		eyeLMat.SetTextureOffset("_DetailAlbedoMap", new Vector2(Mathf.Clamp(-lookDirL.y * 0.4f + 0.1f,-0.4f,0.5f), Mathf.Clamp(lookDirL.x * 0.4f + 0.2f,-0.4f,0.5f)));
