@@ -11,7 +11,7 @@ public class Settings : MenuGroup
 
     float initialFov;
     bool initialFovToggle, initialScreenToggle;
-    int intitialQuality;
+    int initialQuality;
 
     bool canceling = true;
 
@@ -40,7 +40,7 @@ public class Settings : MenuGroup
         fovSlider.value = GlobalControl.fov; //Show current FOV.
         fovToggle.isOn = GlobalControl.fovEffects;
         screenToggle.isOn = GlobalControl.screenEffects;
-        intitialQuality = QualitySettings.GetQualityLevel();
+        initialQuality = QualitySettings.GetQualityLevel();
     }
 
     public void QualityUp() //Up graphic quality.
@@ -68,7 +68,7 @@ public class Settings : MenuGroup
         GlobalControl.fovEffects = initialFovToggle; //FOV Toggle.
         GlobalControl.screenEffects = initialScreenToggle; //Screen Toggle.
 
-        QualitySettings.SetQualityLevel(intitialQuality); //Return quality setting on cancel.
+        QualitySettings.SetQualityLevel(initialQuality); //Return quality setting on cancel.
 
         canceling = true;
     }
